@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+
+public static class MiniJsonExtensions
+{
+	public static string toJson(this Hashtable obj)
+	{
+		return MiniJSON.jsonEncode(obj);
+	}
+
+	public static string toJson(this Dictionary<string,string> obj)
+	{
+		return MiniJSON.jsonEncode(obj);
+	}
+
+	/// <summary>
+	/// Returns null when the top-level JSON value is not an array; hashtableFromJson likewise needs
+	/// an object.
+	/// </summary>
+	public static ArrayList arrayListFromJson(this string json)
+	{
+		return MiniJSON.jsonDecode(json) as ArrayList;
+	}
+
+	public static Hashtable hashtableFromJson(this string json)
+	{
+		return MiniJSON.jsonDecode(json) as Hashtable;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Timers;
+
+
+/// <summary>
+/// Declares no members, so attaching it adds no behaviour.
+/// </summary>
+public class PlayInTable : MonoBehaviour
+{
+    
+   
+    
+}
