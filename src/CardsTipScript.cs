@@ -10,8 +10,7 @@ public class CardsTipScript : MonoBehaviour
     private static CardsTipScript _instance;
 
     /// <summary>
-    /// Shared result across calls. Every branch resets the list at the start, but a branch can
-    /// leave num from a previous call untouched.
+    /// Shared result across calls; each call resets it at the start.
     /// </summary>
     private MyStruct selectCards;
 
@@ -39,9 +38,9 @@ public class CardsTipScript : MonoBehaviour
     /// offered.
     /// </summary>
     public MyStruct CheckHandsPokersIsEatCard(ArrayList playerHandsPokers, ArrayList playCards, int clickNum = 0, bool boomCannotPlay = false) {
-        // The list is replaced here but num is not reset. Branches that only add to num therefore
-        // start from whatever value the previous call left.
+        // Both are reset, so the bomb fallback below sees num 0 when nothing was found.
         selectCards.hashtableExArrayList = new ArrayList();
+        selectCards.num = 0;
         var isSame = 0;
         // A null hand or null play returns a null list with num 0, so callers must check for null
         // before reading the list.

@@ -25,7 +25,7 @@ public class GameObjectManagerScript
         return _instance;
     }
 
-    public GameObject LoadTipPanel(string str, string panelName, Transform parentObj = null, int time = 1)
+    public GameObject LoadTipPanel(string str, string panelName = "TipPanel", Transform parentObj = null, int time = 1)
     {
 
         // GameObject.Find only sees active objects named with Instantiate's "(Clone)" suffix.

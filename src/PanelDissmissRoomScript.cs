@@ -28,7 +28,7 @@ public class PanelDissmissRoomScript: MonoBehaviour {
 	{
 		if (!isAgree)
 		{
-			tipsText.GetComponent<CountDown>().SetTimeStartNum(5);
+			tipsText.GetComponent<CountDown>().SetTimeStartNum(5, true);
 		}
 	   string trueStr = isAgree ? " 同意解散" : " 拒绝解散"; 
 	   if (shenqingPlayerText.text==string.Empty)

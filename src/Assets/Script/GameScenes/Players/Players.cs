@@ -7,7 +7,6 @@ using ICSharpCode.SharpZipLib.GZip;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Card = Assets.Script.GameScenes.Cards.Card;
 
 namespace Assets.Script.GameScenes.Players
 {
@@ -306,7 +305,7 @@ namespace Assets.Script.GameScenes.Players
                 {
                     var data = CardsTipScript.getInstance().CheckHandsPokersIsEatCard(myCards, lastCards, 0, false);
                     HashtableEx lastCardHashtable = (HashtableEx) lastCards[0];
-                    HashtableEx myHashtable = new HashtableEx(null);
+                    HashtableEx myHashtable = new HashtableEx((Hashtable)null);
                     if (data.num == 1)
                     {
                         myHashtable = (HashtableEx) data.hashtableExArrayList[0];
@@ -424,7 +423,7 @@ namespace Assets.Script.GameScenes.Players
                 }
             }
 
-            HashtableEx hashtables = new HashtableEx(null);
+            HashtableEx hashtables = new HashtableEx((Hashtable)null);
             ArrayList cardOutHashtableList = new ArrayList();
             cardOutHashtableList = DataDealScript.CardsDataToTable(GlobalDataScript.playerOutCardsList);
             //炸弹不可拆分
@@ -663,7 +662,7 @@ namespace Assets.Script.GameScenes.Players
                 }
             }
 
-            HashtableEx hashtables = new HashtableEx(null);
+            HashtableEx hashtables = new HashtableEx((Hashtable)null);
             ArrayList cardOutHashtableList = new ArrayList();
             cardOutHashtableList = DataDealScript.CardsDataToTable(GlobalDataScript.playerOutCardsList);
 

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called once a frame through Timer2.OnUpdate.
+/// </summary>
+public delegate void Update();
