@@ -17,7 +17,7 @@ public class Login : MonoBehaviour
 	public Text input;
 	public GameObject loadingObj;
 	static Action<AbsResponse> di;
-	static string ip = "203.0.113.14:7009";
+	static string ip = PlayerPrefs.GetString("ip", "203.0.113.14:7009");
 	
 	void Start ()
 	{

@@ -10,7 +10,7 @@ public class TicklingPanelScript : MonoBehaviour {
 
 		// The message is escaped because it forms a path segment; an empty or null message still
 		// sends an empty content segment.
-		string myUrl = "http://feedback.example/gymj/admin/index.php/Admin/Feedback/feedback/openid/"+GlobalDataScript.loginResponseData.account.uuid+"/content/"+ System.Uri.EscapeDataString(msgText.text ?? "");
+		string myUrl = "http://"+PlayerPrefs.GetString("feedback", "feedback.example")+"/gymj/admin/index.php/Admin/Feedback/feedback/openid/"+GlobalDataScript.loginResponseData.account.uuid+"/content/"+ System.Uri.EscapeDataString(msgText.text ?? "");
 
 		Assets.Script.Net.HttpClient.GetDataURL(myUrl,SendCall);
 

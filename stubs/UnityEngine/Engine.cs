@@ -22,13 +22,14 @@ namespace UnityEngine
         internal static List<Object> destroyQueue = new List<Object>();
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static bool building;
+        internal static List<GameObject> created = new List<GameObject>();
         static Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
         static Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
         static string pendingScene;
         static Stopwatch clock = Stopwatch.StartNew();
         static double lastFrame;
-        public static string resourceRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string resourceRoot = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
         public static bool quitRequested;
         public static float time, deltaTime;
 
@@ -56,7 +57,23 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the first scene of a run.</summary>
         public static void StartScene(string name)
         {
+            BuildScene(name);
+        }
+
+        // The whole tree is built first and woken after, as a scene file is loaded.
+        static void BuildScene(string name)
+        {
+            building = true;
+            created.Clear();
             scenes[name]();
+            building = false;
+            foreach (GameObject go in created.ToArray())
+            {
+                if (go.transform.parent != null) continue;
+                Activate(go);
+                roots.Add(go);
+                Refresh(go);
+            }
         }
 
         /// <summary>One frame: Start, Update, coroutines, OnGUI, destruction, scene change.</summary>
@@ -98,7 +115,7 @@ namespace UnityEngine
                 {
                     if (!root.persistent) DestroyNow(root);
                 }
-                scenes[scene]();
+                BuildScene(scene);
             }
         }
 
@@ -222,6 +239,7 @@ namespace UnityEngine
             building = outer;
             if (!outer)
             {
+                created.Clear();
                 Activate(copy);
                 roots.Add(copy);
                 Refresh(copy);
@@ -307,6 +325,7 @@ namespace UnityEngine
                     building = true;
                     asset = build();
                     building = outer;
+                    if (!outer) created.Clear();
                     assets[path] = asset;
                 }
                 return type.IsAssignableFrom(typeof(GameObject)) ? asset : null;

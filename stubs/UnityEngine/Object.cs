@@ -107,6 +107,7 @@ namespace UnityEngine
             transform.gameObject = this;
             components.Add(transform);
             if (!asset) Engine.roots.Add(this);
+            else Engine.created.Add(this);
             wasActive = !asset;
             foreach (Type t in types) AddComponent(t);
         }
