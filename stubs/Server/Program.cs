@@ -22,7 +22,8 @@ using Microsoft.Extensions.Logging;
 static class Program
 {
     public static int Port, StartCards, Rounds, HandSize;
-    public static Random Random;
+    public static Random Random = new Random();
+    public static int? Seed;
     public static readonly object Lock = new object();
 
     static void Main(string[] args)
@@ -34,7 +35,7 @@ static class Program
         Rounds = config.GetValue("rounds", 8);
         HandSize = config.GetValue("hand", 17);
         string seed = config["seed"];
-        Random = seed == null ? new Random() : new Random(int.Parse(seed));
+        if (seed != null) Seed = int.Parse(seed);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         builder.WebHost.UseUrls("http://127.0.0.1:" + Port);
         WebApplication app = builder.Build();

@@ -206,7 +206,9 @@ class Room
                 if (rank != 1 || suit != "plum") deck.Add((rank, suit));
             }
         }
-        deck = deck.OrderBy(c => Program.Random.Next()).ToList();
+        // With a seed, every room's deal of a given round is the same: a test knows its hands.
+        Random random = Program.Seed == null ? Program.Random : new Random(Program.Seed.Value + Round);
+        deck = deck.OrderBy(c => random.Next()).ToList();
         int dealt = Math.Min(Program.HandSize, 17) * 3;
         int red3 = deck.IndexOf((3, "red"));
         if (red3 >= dealt) (deck[0], deck[red3]) = (deck[red3], deck[0]);

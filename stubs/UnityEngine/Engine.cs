@@ -456,6 +456,7 @@ namespace UnityEngine
             Slider slider = go.GetComponent<Slider>();
             if (slider != null) sb.Append(" =").Append(slider.value);
             if (go.GetComponent<Button>() != null) sb.Append(" [b]");
+            if (t.localPosition.x != 0 || t.localPosition.y != 0) sb.Append(" @").Append(t.localPosition.x).Append(',').Append(t.localPosition.y);
             sb.Append('\n');
             foreach (Transform c in t.children) Show(c, depth + 1, sb);
         }
