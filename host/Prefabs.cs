@@ -7,7 +7,7 @@ using Assets.Script.utilTool;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Prefabs
+public static class Prefabs
 {
     public static void Register()
     {

@@ -420,8 +420,9 @@ namespace UnityEngine
         public static bool Pointer(string kind, string path)
         {
             GameObject go = FindPath(path);
+            if (go == null || !go.activeInHierarchy) return false;
             PointerEventData data = new PointerEventData();
-            for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
+            for (Transform t = go.transform; t != null; t = t.parent)
             {
                 foreach (Component c in t.gameObject.components.ToArray())
                 {

@@ -14,6 +14,7 @@ abstract class Runner : IDisposable
     protected Process process;
     protected BlockingCollection<string> lines = new BlockingCollection<string>();
     public StringBuilder output = new StringBuilder();
+    public StringBuilder log = new StringBuilder();
 
     public static string Root
     {
@@ -34,7 +35,7 @@ abstract class Runner : IDisposable
         };
         process = Process.Start(info);
         process.OutputDataReceived += (s, e) => { if (e.Data != null) { lock (output) output.AppendLine(e.Data); lines.Add(e.Data); } };
-        process.ErrorDataReceived += (s, e) => { };
+        process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (log) log.AppendLine(e.Data); };
         process.BeginOutputReadLine();
         process.BeginErrorReadLine();
     }
@@ -43,6 +44,20 @@ abstract class Runner : IDisposable
     {
         process.StandardInput.WriteLine(line);
         process.StandardInput.Flush();
+    }
+
+    /// <summary>Whether the text came on standard output (or, with log, standard error) within the time.</summary>
+    public bool Saw(string text, int seconds = 10, bool inLog = false)
+    {
+        StringBuilder seen = inLog ? log : output;
+        for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(100))
+        {
+            lock (seen)
+            {
+                if (seen.ToString().Contains(text)) return true;
+            }
+        }
+        return false;
     }
 
     public bool Exited(int seconds)
@@ -69,35 +84,23 @@ class Server : Runner
         Start("stubs/Server", "Server.dll", "--port " + Port + " " + settings);
         Assert.True(Saw("server on", 30), "the server stand-in did not start");
     }
-
-    public bool Saw(string text, int seconds = 10)
-    {
-        for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(100))
-        {
-            lock (output)
-            {
-                if (output.ToString().Contains(text)) return true;
-            }
-        }
-        return false;
-    }
 }
 
 class Host : Runner
 {
     public string Data;
 
-    public Host(Server server, string data = null)
+    public Host(Server server, string data = null, string prefs = "")
     {
         Data = data ?? Directory.CreateTempSubdirectory("host").FullName;
         string address = "127.0.0.1:" + server.Port;
-        Start("host", "Host.dll", "--data " + Data + " ip=" + address + " feedback=" + address);
+        Start("host", "Host.dll", "--data " + Data + " ip=" + address + " feedback=" + address + " " + prefs);
     }
 
     /// <summary>Types the openid and presses the test login; waits for the main scene.</summary>
-    public static Host LoggedIn(Server server, string openid, string data = null)
+    public static Host LoggedIn(Server server, string openid, string data = null, string prefs = "")
     {
-        Host host = new Host(server, data);
+        Host host = new Host(server, data, prefs);
         host.Send("type input " + openid);
         host.Send("click TestLogin");
         host.WaitFor("OnClickCreateRoomButton");

@@ -64,6 +64,7 @@ public class TableJobs
         {
             Host ann = t.Seats[0];
             ann.WaitFor("OnClickOutCardButton [b]");
+            Thread.Sleep(500);
             ann.Send("hover Canvas/playerList/Player_D/shoupaiBox/2");
             Assert.Contains("body @0,15", ann.Show());
             ann.Send("click OnClickOutCardButton");
