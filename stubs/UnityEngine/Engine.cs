@@ -127,7 +127,6 @@ namespace UnityEngine
         static bool Ready(Coroutine c)
         {
             if (c.waitingOn is WWW) return ((WWW)c.waitingOn).isDone;
-            if (c.waitingOn is Coroutine) return ((Coroutine)c.waitingOn).done;
             return time >= c.resumeAt;
         }
 

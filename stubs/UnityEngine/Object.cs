@@ -97,8 +97,6 @@ namespace UnityEngine
         internal bool wasActive;
         public Transform transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -350,11 +348,6 @@ namespace UnityEngine
                 if (c.name == n) return c;
             }
             return null;
-        }
-
-        public Transform Find(string n)
-        {
-            return FindChild(n);
         }
 
         public void SetSiblingIndex(int index)

@@ -346,17 +346,15 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Plays nothing: records and logs what it was asked to play.</summary>
+    /// <summary>Plays nothing: logs what it was asked to play.</summary>
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
         public AudioClip clip;
         public bool loop;
-        public int playCount;
 
         public void Play()
         {
-            playCount++;
             Debug.Log("play " + name + ": " + (clip == null ? "(none)" : clip.name) + " volume " + volume);
         }
     }
@@ -371,14 +369,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The device: a vibration is counted and logged.</summary>
+    /// <summary>The device: a vibration is logged.</summary>
     public static class Handheld
     {
-        public static int vibrations;
-
         public static void Vibrate()
         {
-            vibrations++;
             Debug.Log("Handheld.Vibrate");
         }
     }
