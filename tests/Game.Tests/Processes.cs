@@ -116,16 +116,16 @@ class Host : Runner
         return tree.ToString();
     }
 
-    /// <summary>The screen once it shows the text; fails with the last screen after the timeout.</summary>
-    public string WaitFor(string text, int seconds = 20)
+    /// <summary>The screen once it shows the text (or, with gone, no longer shows it); fails with the last screen after the timeout.</summary>
+    public string WaitFor(string text, int seconds = 20, bool gone = false)
     {
         string screen = "";
         for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(200))
         {
             screen = Show();
-            if (screen.Contains(text)) return screen;
+            if (screen.Contains(text) != gone) return screen;
         }
-        Assert.Fail("never showed " + text + ":\n" + screen);
+        Assert.Fail((gone ? "still showed " : "never showed ") + text + ":\n" + screen);
         return screen;
     }
 }

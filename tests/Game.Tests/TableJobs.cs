@@ -239,8 +239,8 @@ public class TableJobs
         {
             t.Server.Send("drop " + t.Uids[1]);
             Assert.Contains("diaoxian \"offline\"", Seat(t.Seats[0].WaitFor("diaoxian"), "Player_R"));
-            Thread.Sleep(6000);
-            Assert.DoesNotContain("diaoxian", t.Seats[0].Show());
+            t.Seats[0].WaitFor("diaoxian", 20, true);
+            Assert.Contains("roomID \"房号:", t.Seats[1].Show());
         }
     }
 
@@ -251,8 +251,10 @@ public class TableJobs
         {
             t.Act(0, "red3");
             t.Server.Send("drop " + t.Uids[1]);
-            Thread.Sleep(6000);
-            string bob = t.Seats[1].WaitFor("OnClickOutCardButton [b]");
+            t.Seats[1].WaitFor("roomID \"房号:");
+            t.Seats[1].WaitFor("OnClickOutCardButton [b]");
+            Thread.Sleep(500);
+            string bob = t.Seats[1].Show();
             Assert.Equal(new[] { "red4", "block9", "black11" }, Table.Hand(bob));
             Assert.Contains("point <red3>", Seat(bob, "Player_L"));
             t.Act(1, "red4");
