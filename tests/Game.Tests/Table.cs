@@ -28,11 +28,17 @@ class Table : IDisposable
         }
     }
 
-    public void Join(Host h)
+    /// <summary>Opens the join panel and presses the room number's six digits.</summary>
+    public static void Dial(Host h, string room)
     {
         h.Send("click OnClickJoinRoomButton");
         h.WaitFor("PanelEnterRoom(Clone)");
-        foreach (char d in Room) h.Send("click " + d);
+        foreach (char d in room) h.Send("click " + d);
+    }
+
+    public void Join(Host h)
+    {
+        Dial(h, Room);
         // Seated once its own seat shows the leave button (the table is seated 3 s after entering).
         h.WaitFor("tuichu [b]");
     }

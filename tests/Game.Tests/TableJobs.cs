@@ -287,9 +287,7 @@ public class TableJobs
         using (Table t = new Table())
         using (Host dan = Host.LoggedIn(t.Server, "dan" + t.Tag))
         {
-            dan.Send("click OnClickJoinRoomButton");
-            dan.WaitFor("PanelEnterRoom(Clone)");
-            foreach (char d in t.Room) dan.Send("click " + d);
+            Table.Dial(dan, t.Room);
             Assert.Contains("房间已满", dan.WaitFor("TipPanel(Clone)"));
         }
     }
