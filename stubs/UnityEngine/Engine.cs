@@ -76,13 +76,23 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame: Start, Update, coroutines, OnGUI, destruction, scene change.</summary>
+        /// <summary>One frame: a scene loaded in the last one, Start, Update, coroutines, OnGUI, destruction.</summary>
         public static void Step()
         {
             double now = clock.Elapsed.TotalSeconds;
             deltaTime = (float)(now - lastFrame);
             lastFrame = now;
             time = (float)now;
+            if (pendingScene != null)
+            {
+                string scene = pendingScene;
+                pendingScene = null;
+                foreach (GameObject root in roots.ToArray())
+                {
+                    if (!root.persistent) DestroyNow(root);
+                }
+                BuildScene(scene);
+            }
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (!b.started && b.awoken && Live(b))
@@ -107,16 +117,6 @@ namespace UnityEngine
             keysDown.Clear();
             foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
             destroyQueue.Clear();
-            if (pendingScene != null)
-            {
-                string scene = pendingScene;
-                pendingScene = null;
-                foreach (GameObject root in roots.ToArray())
-                {
-                    if (!root.persistent) DestroyNow(root);
-                }
-                BuildScene(scene);
-            }
         }
 
         static bool Live(MonoBehaviour b)

@@ -11,9 +11,8 @@ public class VoiceAndWeChatJobs
         using (Host host = new Host(server, null, "wxOpenid=wx-wendy wxNickname=Wendy wxSex=2 wxHeadimgurl=http://127.0.0.1:" + server.Port + "/head.png"))
         {
             host.Send("click LoginWx");
-            string main = host.WaitFor("OnClickCreateRoomButton");
+            string main = host.WaitFor("headIconImg <http://127.0.0.1:" + server.Port + "/head.png>");
             Assert.Contains("nickNameText \"Wendy\"", main);
-            Assert.Contains("headIconImg <http://127.0.0.1:" + server.Port + "/head.png>", main);
         }
     }
 
