@@ -149,9 +149,8 @@ public class CardsTipScript : MonoBehaviour
 
                     var thisCardScore = it2.GetInt("type") == 1 ? 14 : it2.GetInt("type") == 2 ? 15 : it2.GetInt("type");
                     if (thisCardScore > minCard) {
-                        // Four of a kind counts as a bomb, and so do three cards of rank 1. There
-                        // is no break here, so every later bomb that qualifies is also added and
-                        // num stays 1.
+                        // Four of a kind counts as a bomb, and so do three cards of rank 1. The
+                        // first bomb that qualifies is the suggestion.
                         if (it2.GetInt("num") == 4 || (it2.GetInt("type") == 1 && it2.GetInt("num") == 3)) {
 
                             if (clickNum > isSame)
@@ -166,6 +165,7 @@ public class CardsTipScript : MonoBehaviour
                             a1["num"] = k;
                             selectCards.hashtableExArrayList.Add(a1);
                             selectCards.num = 1;
+                            break;
                         }
                     }
                 }
@@ -224,7 +224,7 @@ public class CardsTipScript : MonoBehaviour
                     HashtableEx a1 = new HashtableEx();
                     a1["type"] = type;
                     a1["num"] = num;
-                    if (type != 2)
+                    if (type != 2 && num > 0)
                     {
                         cardsOne.Add(a1);
                     }
@@ -249,12 +249,12 @@ public class CardsTipScript : MonoBehaviour
             if(oneBomb.Count>0)
             {
                 // The first oneBomb.Count steps of each cycle offer bombs, and the later steps
-                // offer triple-with-kicker. A bomb always counts as four cards.
+                // offer triple-with-kicker. A bomb keeps its own count: four, or three aces.
                 if(clickNum % mod < oneBomb.Count)
                 {
                     HashtableEx a1 = new HashtableEx();
                     a1["type"] = ((HashtableEx)oneBomb[clickNum % oneBomb.Count]).GetInt("type");
-                    a1["num"] = 4;
+                    a1["num"] = ((HashtableEx)oneBomb[clickNum % oneBomb.Count]).GetInt("num");
                     selectCards.hashtableExArrayList.Add(a1);
                     selectCards.num = 1;
                     return selectCards;
@@ -333,7 +333,7 @@ public class CardsTipScript : MonoBehaviour
                 if (playerHandsPokers.Contains(it2)) {
 
                     // Any bomb is offered here; the quads in the hand are not compared with the
-                    // played quads. There is no break, so several bombs can pile up in the list.
+                    // played quads. The first bomb that qualifies is the suggestion.
                     if (it2.GetInt("num") == 4 || (it2.GetInt("type") == 1 && it2.GetInt("num") == 3)) {
                         if (clickNum > isSame) {
                             isSame++;
@@ -349,7 +349,7 @@ public class CardsTipScript : MonoBehaviour
                         a1["num"] = k;
                         selectCards.hashtableExArrayList.Add(a1);
                         selectCards.num = 1;
-
+                        break;
                     }
                 }
             }
@@ -361,10 +361,12 @@ public class CardsTipScript : MonoBehaviour
             var oneTypeNum = 0;
             foreach (HashtableEx it in playCards) {
                 if (playCards.Contains(it)) {
-                    // threeNum counts the triples in the played airplane. oneTypeNum is the kicker
-                    // count per triple.
+                    // threeNum counts the triples in the played airplane and threeType is its lowest
+                    // triple. oneTypeNum is the kicker count per triple.
                     if (it.GetInt("num") == 3) {
-                        threeType = it.GetInt("type");
+                        if (threeNum == 0 || it.GetInt("type") < threeType) {
+                            threeType = it.GetInt("type");
+                        }
                         threeNum++;
                     } else {
                         oneTypeNum = it.GetInt("num");
@@ -403,19 +405,25 @@ public class CardsTipScript : MonoBehaviour
                         }
                         else
                         {
-                            // A gap in the run of triples throws away everything added for that
-                            // run, so only consecutive triples survive. Kickers that were already
-                            // added also count toward the removal.
+                            // A gap in the run of triples takes that run's triples out (kickers stay),
+                            // and the triple at the gap starts a new run.
                             if(cardBigType + 1 != ((HashtableEx)it).GetInt("type"))
                             {//不连王牌替换
-                                for(int i=0;i < cardBigTypeNumCurrect; i++)
+                                for(int i = selectCards.hashtableExArrayList.Count - 1; i >= 0; i--)
                                 {
-                                    selectCards.hashtableExArrayList.RemoveAt(selectCards.hashtableExArrayList.Count - 1);
-                                    selectCards.num = selectCards.num - 1;
+                                    if (((HashtableEx)selectCards.hashtableExArrayList[i]).GetInt("num") == 3)
+                                    {
+                                        selectCards.hashtableExArrayList.RemoveAt(i);
+                                        selectCards.num = selectCards.num - 1;
+                                    }
                                 }
-                                cardBigType = 0;
-                                cardBigTypeNumCurrect = 0;
-                                
+                                cardBigType = ((HashtableEx)it).GetInt("type");
+                                cardBigTypeNumCurrect = 1;
+                                HashtableEx a1 = new HashtableEx();
+                                a1["type"] = ((HashtableEx)it).GetInt("type");
+                                a1["num"] = ((HashtableEx)it).GetInt("num");
+                                selectCards.hashtableExArrayList.Add(a1);
+                                selectCards.num = selectCards.num + 1;
                                 continue;
                             }
                             else

@@ -406,8 +406,7 @@ public class PlayOutCardJudge
     bool checkPlayerPokersIsBomb(ArrayList handsCard)
     {
         bool isHaveBomb = false;
-        // Hand bombs only count when the previous play totalled more than two cards.
-        if (handsCard != null && GlobalDataScript.playerPrevioursOutCardsHashtableNum > 2)
+        if (handsCard != null)
         {
             for (int i = 0; i < handsCard.Count; i++)
             {
@@ -656,9 +655,9 @@ public class PlayOutCardJudge
                 continue;
             HashtableEx tempCard = item;
 
-            if (item.GetInt("type") == 2 || item.GetInt("num") > 4 || item.GetInt("num") == 3)//去除所带牌中含2的情况
+            if (item.GetInt("type") == 2 && item.GetInt("num") < 4 || item.GetInt("num") > 4 || item.GetInt("num") == 3)//去除所带牌中含2的情况
             {
-                isFourBandOneType = false;
+                return false;
             }
 
             // The first entry with fewer than four cards fixes the attachment's rank and count.

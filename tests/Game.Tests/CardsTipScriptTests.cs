@@ -27,6 +27,9 @@ public class CardsTipScriptTests
         Assert.Equal("8x4", Hint(new[] { 4, 4, 8, 4 }, new[] { 5, 4 }, 4));
         Assert.Equal("", Hint(new[] { 8, 4 }, new[] { 3, 4 }, 4));
         Assert.Equal("", Hint(new[] { 8, 4 }, new[] { 5, 4 }, 4, 0, true));
+        Assert.Equal("8x4", Hint(new[] { 4, 4, 8, 4, 9, 4 }, new[] { 5, 4 }, 4));
+        Assert.Equal("9x4", Hint(new[] { 4, 4, 8, 4, 9, 4 }, new[] { 5, 4 }, 4, 1));
+        Assert.Equal("8x4", Hint(new[] { 8, 4, 9, 4 }, new[] { 5, 4, 6, 1, 7, 1 }, 6));
     }
 
     [Fact]
@@ -39,6 +42,16 @@ public class CardsTipScriptTests
         Assert.Contains("9x3", second);
         Assert.NotEqual(first, second);
         Assert.Equal(first, Hint(hand, new[] { 5, 3, 3, 1 }, 4, 2));
+        Assert.Equal("1x3", Hint(new[] { 4, 1, 1, 3 }, new[] { 5, 3, 6, 1 }, 4));
+        Assert.Equal("9x3 10x1", Hint(new[] { 4, 0, 9, 3, 10, 1 }, new[] { 5, 3, 6, 1 }, 4));
+    }
+
+    [Fact]
+    public void AirplanesFindAHigherRunOfTriples()
+    {
+        Assert.Equal("5x3 6x3 8x1 10x1", Hint(new[] { 5, 3, 6, 3, 8, 1, 10, 1 }, new[] { 4, 3, 5, 3, 7, 1, 9, 1 }, 8));
+        Assert.Equal("7x3 8x3 10x1 11x1", Hint(new[] { 5, 3, 7, 3, 8, 3, 10, 1, 11, 1 }, new[] { 3, 3, 4, 3, 7, 1, 9, 1 }, 8));
+        Assert.Equal("6x1 8x3 9x3 10x1", Hint(new[] { 5, 3, 6, 1, 8, 3, 9, 3, 10, 1 }, new[] { 3, 3, 4, 3, 7, 1, 9, 1 }, 8));
     }
 
     [Fact]

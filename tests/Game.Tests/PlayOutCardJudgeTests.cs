@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 using Xunit;
 using T = PlayOutCardJudge.CardType;
 
@@ -34,6 +35,7 @@ public class PlayOutCardJudgeTests
         Assert.Equal(T.CardsOnLegal, TypeOf(2, 3, 1, 5, 1));
         Assert.Equal(T.CardsOnLegal, TypeOf(5, 3, 1, 4, 1, 6, 1, 7, 1, 8, 1));
         Assert.Equal(T.CardsOnLegal, TypeOf(4, 1, 2, 2, 2));
+        Assert.Equal(T.CardsOnLegal, TypeOf(6, 2, 1, 5, 4, 6, 1));
         Assert.Equal(T.CardsOnLegal, TypeOf(0));
     }
 
@@ -71,6 +73,18 @@ public class PlayOutCardJudgeTests
         GlobalDataScript.getInstance().previoursOutCardIndex = 0;
         Assert.True(judge.CheckIsCanEatCard(Cards.Of(5, 1), Cards.Of(13, 4)));
         Assert.False(judge.CheckIsCanEatCard(Cards.Of(5, 2), Cards.Of(13, 4)));
+    }
+
+    [Fact]
+    public void PassIsRefusedWhenABombMustAnswerASingle2()
+    {
+        Prefabs.Register();
+        GameObject canvas = new GameObject("Canvas");
+        Cards.Answering(Cards.Of(2, 1), 1);
+        Assert.False(judge.PlayerPassJudge(Cards.Of(2, 1), Cards.Of(4, 1, 9, 4)));
+        Assert.True(judge.PlayerPassJudge(Cards.Of(2, 1), Cards.Of(4, 1, 9, 3)));
+        Object.Destroy(canvas);
+        Engine.Step();
     }
 
     [Fact]
