@@ -118,12 +118,16 @@ public class EnterRoomScript : MonoBehaviour
         if (obj.code != 0)
         {
             // Error code 52 shows the room-not-found tip. Any other nonzero code returns without a
-            // message.
+            // message. The caller's callback learns of the failure and is cleared.
             if (obj.code == 52)
             {
                 GameObjectManagerScript.getInstance().LoadTipPanel("房间不存在");
 
             }
+            if (OnRes != null) {
+                OnRes(false);
+            }
+            OnRes = null;
             return;
         }
         // The server address comes back as http(s), so it is changed to ws(s) for the socket

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Wraps a non-generic Hashtable. The typed readers convert or cast on every read, so what is
@@ -254,8 +255,8 @@ public class HashtableEx : System.Collections.IEnumerable
         {
             string[] values = value.Split(',');
             if (values.Length < 2) return Vector2.zero;
-            return new Vector2(Convert.ToSingle(values[0])
-            , Convert.ToSingle(values[1]));
+            return new Vector2(Convert.ToSingle(values[0], CultureInfo.InvariantCulture)
+            , Convert.ToSingle(values[1], CultureInfo.InvariantCulture));
         }
         return Vector2.zero;
     }
@@ -267,8 +268,8 @@ public class HashtableEx : System.Collections.IEnumerable
         {
             string[] values = value.Split(',');
             if (values.Length < 3) return Vector3.zero;
-            return new Vector3(Convert.ToSingle(values[0])
-            , Convert.ToSingle(values[1]), Convert.ToSingle(values[2]));
+            return new Vector3(Convert.ToSingle(values[0], CultureInfo.InvariantCulture)
+            , Convert.ToSingle(values[1], CultureInfo.InvariantCulture), Convert.ToSingle(values[2], CultureInfo.InvariantCulture));
         }
         return Vector3.zero;
     }
@@ -280,8 +281,8 @@ public class HashtableEx : System.Collections.IEnumerable
         {
             string[] values = value.Split(',');
             if (values.Length < 4) return Vector4.zero;
-            return new Vector4(Convert.ToSingle(values[0])
-            , Convert.ToSingle(values[1]), Convert.ToSingle(values[2]), Convert.ToSingle(values[3]));
+            return new Vector4(Convert.ToSingle(values[0], CultureInfo.InvariantCulture)
+            , Convert.ToSingle(values[1], CultureInfo.InvariantCulture), Convert.ToSingle(values[2], CultureInfo.InvariantCulture), Convert.ToSingle(values[3], CultureInfo.InvariantCulture));
         }
         return Vector4.zero;
     }
@@ -290,21 +291,22 @@ public class HashtableEx : System.Collections.IEnumerable
     #region
 
     /// <summary>
-    /// Writes the comma form the matching getter parses, for example (1, 2) becomes "1,2".
+    /// Writes the comma form the matching getter parses, for example (1, 2) becomes "1,2". Numbers
+    /// are written with a point whatever the device's locale.
     /// </summary>
     public void SetVector2(string key, Vector2 v)
     {
-        this[key] = string.Format("{0},{1}", v.x, v.y);
+        this[key] = string.Format(CultureInfo.InvariantCulture, "{0},{1}", v.x, v.y);
     }
 
     public void SetVector3(string key, Vector3 v)
     {
-        this[key] = string.Format("{0},{1},{2}", v.x, v.y, v.z);
+        this[key] = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", v.x, v.y, v.z);
     }
 
     public void SetVector4(string key, Vector4 v)
     {
-        this[key] = string.Format("{0},{1},{2},{3}", v.x, v.y, v.z, v.w);
+        this[key] = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", v.x, v.y, v.z, v.w);
     }
 
     #endregion

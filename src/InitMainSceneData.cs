@@ -62,6 +62,7 @@ public class InitMainSceneData : MonoBehaviour {
     private void SetRoomCards(AbsResponse obj)
     {
         GlobalDataScript.loginResponseData.account.roomcard = int.Parse(obj.table.GetString("totalCard"));
+        cardCountText.text = GlobalDataScript.loginResponseData.account.roomcard.ToString();
     }
 
     void OnGUI()
@@ -153,9 +154,11 @@ public class InitMainSceneData : MonoBehaviour {
     {
         if (obj.code != 0)
         {
-            Hashtable table = new Hashtable();
-            table["roomId"] = GlobalDataScript.loginResponseData.roomId;
-            SocketClients.Ins.Send(AbsRequest.GetAbsRequest("laomazi", "joinRoom", table));
+            if (OnRes != null)
+            {
+                OnRes(false);
+            }
+            OnRes = null;
             return;
         }
 

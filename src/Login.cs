@@ -97,6 +97,7 @@ public class Login : MonoBehaviour
 		UnityEngine.Debug.Log(":response.text:::" + response.text);
 		if (data.code != 0)
 		{
+			loadingObj.SetActive(false);
 			return;
 		}
 		string nickname = GlobalDataScript.getInstance().weChatName;

@@ -17,6 +17,7 @@ public class PanelAllResultItem : MonoBehaviour {
 	private string headIconUrl = null;                         //头像url
 	public Image fangzhuImage;
 	private Texture2D texture2D;
+	private int loadImgTimes;                    //头像下载次数
 	// Use this for initialization
 	void Start () {
 		
@@ -63,8 +64,13 @@ public class PanelAllResultItem : MonoBehaviour {
 			yield return www;
 			try {
 				texture2D = www.texture;
+				// A failed download is tried again, three times in all, and its error texture is
+				// not shown.
 				if (www.error!=null) {
-					StartCoroutine(LoadImg());
+					if (++loadImgTimes < 3) {
+						StartCoroutine(LoadImg());
+					}
+					yield break;
 				}
 				byte[] bytes = texture2D.EncodeToPNG ();
 				Sprite tempSp = Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), new Vector2 (0, 0));

@@ -27,7 +27,7 @@ public class PanelGameResultAllScript : MonoBehaviour {
         SocketClients.Ins.Send(AbsRequest.GetAbsRequest("api", "continue",table,uid));
 
 
-        Destroy(this);
+        Destroy(this.gameObject);
     }
     public void CloseButton()
     {

@@ -47,9 +47,9 @@ public class PanelRankItemScript : MonoBehaviour {
 			if(pair.Key.ToString()=="time") {
 				DateTime dt = GetTime (pair.Value.ToString());
 				// The first ten characters of this format are the date. Characters from index 11
-				// onward are the 12-hour clock time, which has no AM/PM marker.
-				timeData.text = dt.ToString("yyyy/MM/dd hh:mm:ss").Substring(0,10);
-				string time = dt.ToString("yyyy/MM/dd hh:mm:ss").Substring(11);
+				// onward are the 24-hour clock time.
+				timeData.text = dt.ToString("yyyy/MM/dd HH:mm:ss").Substring(0,10);
+				string time = dt.ToString("yyyy/MM/dd HH:mm:ss").Substring(11);
 				playTimeHour.text = time;
 			}
 			else if(pair.Key.ToString()=="players") {

@@ -28,6 +28,7 @@ public class PaneldanjuResultItem : MonoBehaviour {
 
 	public Text yuPai;
 	Texture2D texture2D;
+	int loadImgTimes;                    //头像下载次数
 
 	public void SetItemData(HashtableEx hashtable){
 		// Reset so that a missing "headpic" never reuses an earlier URL.
@@ -112,9 +113,13 @@ public class PaneldanjuResultItem : MonoBehaviour {
 			yield return www;
 			try{
 				texture2D = www.texture;
-				// On a download error another attempt is started, and attempts are not counted.
+				// On a download error another attempt is started, three in all, and the error texture
+				// is not shown.
 				if (www.error != null){
-					StartCoroutine(LoadImg());
+					if (++loadImgTimes < 3){
+						StartCoroutine(LoadImg());
+					}
+					yield break;
 				} 
 				byte[] bytes = texture2D.EncodeToPNG();
 				// The pivot (0,0) is the bottom-left corner, and the sprite spans the whole

@@ -93,13 +93,20 @@ public class Timer2 : MonoBehaviour
         {
 			if (unscaleEvents[i].t <= Time.unscaledTime)
             {
-                if (unscaleEvents[i].e != null)
+                try
                 {
-                    unscaleEvents[i].e();
+                    if (unscaleEvents[i].e != null)
+                    {
+                        unscaleEvents[i].e();
+                    }
+                    else if (unscaleEvents[i].e2 != null)
+                    {
+                        unscaleEvents[i].e2(unscaleEvents[i].o);
+                    }
                 }
-                else if (unscaleEvents[i].e2 != null)
+                catch (Exception E)
                 {
-                    unscaleEvents[i].e2(events[i].o);
+                    Debug.LogError(E);
                 }
 				unscaleEvents.RemoveAt(i);
                 return;

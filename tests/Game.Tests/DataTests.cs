@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using Assets.Script.Net.response;
 using UnityEngine;
@@ -105,8 +106,11 @@ public class DataTests
         Assert.Null(t.GetList("missing"));
         Assert.Equal("b", t.GetMapEx("map").GetString("a"));
         Assert.Equal(0, t.GetMapEx("missing").GetCount());
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         t.SetVector3("v", new Vector3(1.5f, 2, 3));
         Vector3 v = t.GetVector3("v");
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(1.5f, v.x);
         Assert.Equal(3f, v.z);
         t.SetVector2("w", new Vector2(4, 5));

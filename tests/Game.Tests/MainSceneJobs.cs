@@ -35,8 +35,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
         using (Host host = new Host(server))
         {
             host.Send("click TestLogin");
-            Thread.Sleep(1500);
-            Assert.Contains("TestLogin [b]", host.Show());
+            Assert.Contains("TestLogin [b]", host.WaitFor("loadingObj", gone: true));
             host.Send("type input " + Id());
             host.Send("click TestLogin");
             Assert.Contains("OnClickCreateRoomButton [b]", host.WaitFor("IpText \"ID:"));

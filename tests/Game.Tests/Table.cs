@@ -14,14 +14,14 @@ class Table : IDisposable
     public string[] Uids;
     public string Tag = Guid.NewGuid().ToString("N").Substring(0, 4);
 
-    public Table(string settings = "--seed 1 --hand 3 --rounds 2", bool deal = true)
+    public Table(string settings = "--seed 1 --hand 3 --rounds 2", bool deal = true, bool join = true)
     {
         Server = new Server(settings);
         Seats = new[] { "ann", "bob", "cat" }.Select(n => Host.LoggedIn(Server, n + Tag)).ToArray();
         Uids = Seats.Select(h => Regex.Match(h.Show(), "ID:([0-9]+)").Groups[1].Value).ToArray();
         Seats[0].Send("click OnClickCreateRoomButton");
         Room = Regex.Match(Seats[0].WaitFor("roomID \"房间号:"), "房间号:([0-9]{6})").Groups[1].Value;
-        for (int i = 1; i < (deal ? 3 : 2); i++) Join(Seats[i]);
+        for (int i = 1; join && i < (deal ? 3 : 2); i++) Join(Seats[i]);
         if (deal)
         {
             foreach (Host h in Seats) h.WaitFor("HandCardPrefab(Clone)");
@@ -39,7 +39,7 @@ class Table : IDisposable
     public void Join(Host h)
     {
         Dial(h, Room);
-        // Seated once its own seat shows the leave button (the table is seated 3 s after entering).
+        // Seated once its own seat shows the leave button.
         h.WaitFor("tuichu [b]");
     }
 

@@ -25,6 +25,19 @@ public class TableJobs
             Assert.Contains("PlayerName \"ann" + t.Tag, Seat(guest, "Player_L"));
             Assert.Contains("tuichu [b]", guest);
             Assert.DoesNotContain("jiesan", guest);
+            Assert.DoesNotContain("head <", Seat(guest, "Player_L"));
+        }
+    }
+
+    [Fact]
+    public void P1_ANewcomerInTheFirstSecondsIsSeatedFromOnesOwnSeat()
+    {
+        using (Table t = new Table(deal: false, join: false))
+        {
+            Table.Dial(t.Seats[1], t.Room);
+            t.Seats[1].WaitFor("inventFriends [b]");
+            Table.Dial(t.Seats[2], t.Room);
+            Assert.Contains("PlayerName \"cat" + t.Tag, Seat(t.Seats[1].WaitFor("PlayerName \"cat"), "Player_R"));
         }
     }
 
@@ -152,6 +165,8 @@ public class TableJobs
             Assert.Contains("yuPai \"赢牌:4\"", ann);
             Assert.Contains("score \"-1\"", Seat(ann, "Player_D"));
             Assert.Contains("score \"4\"", Seat(ann, "Player_L"));
+            Thread.Sleep(300);
+            Assert.DoesNotContain("headIcon <", t.Seats[0].Show());
             foreach (Host h in t.Seats) h.Send("click ContinueGame");
             t.Seats[0].WaitFor("point <red7>");
             Thread.Sleep(500);
@@ -174,6 +189,11 @@ public class TableJobs
             Assert.Single(Regex.Matches(ann, "fangzhuImage"));
             t.Seats[0].Send("click CloseButton");
             t.Seats[0].WaitFor("OnClickCreateRoomButton");
+            t.Seats[1].WaitFor("zongjiesuanBtn [b]");
+            t.Seats[1].Send("click zongjiesuanBtn");
+            t.Seats[1].WaitFor("PanelAllResultItem(Clone)");
+            t.Seats[1].Send("click ContinueGame");
+            t.Seats[1].WaitFor("PanelAllResultItem(Clone)", gone: true);
         }
     }
 

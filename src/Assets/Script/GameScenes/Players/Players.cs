@@ -49,6 +49,7 @@ namespace Assets.Script.GameScenes.Players
         public Transform preparePic;
         private string headUrl;
         private Texture2D texture2D;
+        private int loadImgTimes;
         public bool fangzhubo = false;
         private int cardIndex;
 
@@ -69,9 +70,13 @@ namespace Assets.Script.GameScenes.Players
 
         private void Start()
         {
-            // The handler is added here and never removed, so a destroyed seat stays subscribed;
-            // SetMyChatPanelData checks its transform before using it.
+            // The handler is added here and removed when the seat is destroyed.
             chat += SetMyChatPanelData;
+        }
+
+        private void OnDestroy()
+        {
+            chat -= SetMyChatPanelData;
         }
 
         public void SortCards()
@@ -122,11 +127,15 @@ namespace Assets.Script.GameScenes.Players
                 yield return www;
                 try
                 {
-                    // On a download error a new load is started but this pass still goes on and
-                    // reads the texture; a url that always fails keeps retrying with no limit.
+                    // On a download error a new load is started, three in all, and this pass ends
+                    // without reading the error texture.
                     if (www.error != null)
                     {
-                        StartCoroutine(LoadImg());
+                        if (++loadImgTimes < 3)
+                        {
+                            StartCoroutine(LoadImg());
+                        }
+                        yield break;
                     }
                     texture2D = www.texture;
                     byte[] bytes = texture2D.EncodeToPNG();

@@ -139,8 +139,10 @@ namespace Assets.Script.GameScenes.Players
                 PlayerReconnectInfo(GlobalDataScript.getInstance().reConnectData);
                 return;
             }
-            // On a first entry the ready request is repeated until the server confirms it with
-            // Ser_PlayerReadyOk.
+            // On a first entry the table is seated at once, so that a newcomer is placed from
+            // this client's own seat, and the ready request is repeated until the server confirms
+            // it with Ser_PlayerReadyOk.
+            JoinRoomSuccessCallBack(_onResult);
             StartCoroutine(SendPrepareMsg());
         }
 
@@ -1148,11 +1150,10 @@ namespace Assets.Script.GameScenes.Players
                 }
                 else
                 {
-                    // The pass button goes on the seat of the last player to play, i1, not the
-                    // seat whose turn it is.
+                    // The pass button goes on the seat whose turn it is, this client's own.
                     if (GlobalDataScript.getInstance().previoursOutCardIndex != GlobalDataScript.getInstance().myIndex)
                     {
-                        players[i1].SetBuChuButtonActive(true);
+                        players[curPlayer].SetBuChuButtonActive(true);
                     }
                     else
                     {

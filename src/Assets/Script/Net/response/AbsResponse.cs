@@ -101,8 +101,7 @@ namespace Assets.Script.Net.response
 
         public void SetData(Hashtable data)
         {
-            // Failures are only logged, so the caller gets a response holding whatever was set
-            // before the error.
+            // Failures are logged, and the response reports code 9999 as an empty reply does.
             try
             {
                 UnityEngine.Debug.Log("data:::::::::" + data["data"]);
@@ -119,6 +118,7 @@ namespace Assets.Script.Net.response
             catch (Exception e)
             {
                 UnityEngine.Debug.LogError(e);
+                code = 9999;
             }
         }
     }
