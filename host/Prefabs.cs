@@ -1,5 +1,5 @@
 // The start's prefab builders: the trees the engine's prefab files would hold for every
-// "Prefab/<name>" the scripts load (see SCENES.md), built in code.
+// "Prefab/<name>" the scripts load, built in code.
 using System.Collections.Generic;
 using Assets.Script.GameScenes.Cards;
 using Assets.Script.GameScenes.Players;

@@ -1,5 +1,5 @@
 // The start's scene builders: the trees the engine's scene files would hold for "Login",
-// "MainScene" and "PlayScene" (see SCENES.md), built in code.
+// "MainScene" and "PlayScene", built in code.
 using Assets.Script.GameScenes.Players;
 using UnityEngine;
 using UnityEngine.UI;

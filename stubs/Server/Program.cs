@@ -1,4 +1,4 @@
-// Stand-in for the game's servers (PROTOCOL.md): the HTTP login, the login socket, the room
+// Stand-in for the game's servers: the HTTP login, the login socket, the room
 // socket and the feedback address, on 127.0.0.1. State lives in memory. It deals, keeps turns,
 // relays and scores plainly; it checks no play (the client's own rules do).
 //   dotnet run --project stubs/Server -- [--port 7009] [--cards 5] [--rounds 8] [--seed N] [--hand 17]

@@ -226,7 +226,7 @@ class Room
         ToAll("setPlayCardPlayer", new JsonObject { ["playerIndex"] = Turn + 1, ["isFrist"] = true });
     }
 
-    /// <summary>The client's sound and effect for a play: see PROTOCOL.md.</summary>
+    /// <summary>The play type code by which the client picks its sound and effect.</summary>
     static int PlayType(List<int> counts, int firstRank, int total)
     {
         if (total == 1) return 107;

@@ -30,7 +30,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void L1_TestLoginOpensTheMainScene_AnEmptyOpenidStaysOnLogin()
+    public void TestLoginOpensTheMainScene_AnEmptyOpenidStaysOnLogin()
     {
         using (Host host = new Host(server))
         {
@@ -43,7 +43,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M1_TheAccountIsShown()
+    public void TheAccountIsShown()
     {
         string name = Id();
         using (Host host = Host.LoggedIn(server, name))
@@ -58,7 +58,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M2_CreateRoomOpensTheTable_NoRoomCardShowsItsTip()
+    public void CreateRoomOpensTheTable_NoRoomCardShowsItsTip()
     {
         using (Host host = Host.LoggedIn(server, Id()))
         {
@@ -74,7 +74,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M3_JoinByNumber()
+    public void JoinByNumber()
     {
         using (Host owner = Host.LoggedIn(server, Id()))
         using (Host guest = Host.LoggedIn(server, Id()))
@@ -98,7 +98,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M6_VolumesAreKeptAcrossARestart()
+    public void VolumesAreKeptAcrossARestart()
     {
         string name = Id();
         string data;
@@ -124,7 +124,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M7_FeedbackReachesTheServer()
+    public void FeedbackReachesTheServer()
     {
         using (Host host = Host.LoggedIn(server, Id()))
         {
@@ -139,7 +139,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M8_PanelsOpenAndClose()
+    public void PanelsOpenAndClose()
     {
         using (Host host = Host.LoggedIn(server, Id()))
         {
@@ -165,7 +165,7 @@ public class MainSceneJobs : IClassFixture<LobbyServer>
     }
 
     [Fact]
-    public void M9_TheBackKeyQuits()
+    public void TheBackKeyQuits()
     {
         using (Host host = Host.LoggedIn(server, Id()))
         {

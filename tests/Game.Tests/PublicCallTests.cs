@@ -6,7 +6,7 @@ using Xunit;
 public class PublicCallTests
 {
     [Fact]
-    public void U4_DialogAndPrefabLoading()
+    public void DialogAndPrefabLoading()
     {
         Prefabs.Register();
         GameObject canvas = new GameObject("Canvas");
@@ -31,7 +31,7 @@ public class PublicCallTests
     }
 
     [Fact]
-    public void U5_StopPlayingAndLogOut()
+    public void StopPlayingAndLogOut()
     {
         Application.persistentDataPath = Directory.CreateTempSubdirectory("u5").FullName;
         string voice = Path.Combine(Application.persistentDataPath, "v.amr");

@@ -11,7 +11,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P1_SeatsAndReady()
+    public void SeatsAndReady()
     {
         using (Table t = new Table(deal: false))
         {
@@ -30,7 +30,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P1_ANewcomerInTheFirstSecondsIsSeatedFromOnesOwnSeat()
+    public void ANewcomerInTheFirstSecondsIsSeatedFromOnesOwnSeat()
     {
         using (Table t = new Table(deal: false, join: false))
         {
@@ -42,7 +42,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P2_TheDeal()
+    public void TheDeal()
     {
         using (Table t = new Table())
         {
@@ -55,7 +55,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P3_TheTurn()
+    public void TheTurn()
     {
         using (Table t = new Table())
         {
@@ -71,7 +71,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P4_SelectAndPlay_ARefusedPlayShowsItsTip()
+    public void SelectAndPlay_ARefusedPlayShowsItsTip()
     {
         using (Table t = new Table())
         {
@@ -91,7 +91,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P5_Pass_TheMustPlayRuleRefusesIt()
+    public void Pass_TheMustPlayRuleRefusesIt()
     {
         using (Table t = new Table("--seed 40 --hand 3 --rounds 2"))
         {
@@ -108,7 +108,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P6_HintStepsThroughSuggestions_WithNoneItPasses()
+    public void HintStepsThroughSuggestions_WithNoneItPasses()
     {
         using (Table t = new Table())
         {
@@ -129,7 +129,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P7_PlaysAndPassesShowOnTheirSeats()
+    public void PlaysAndPassesShowOnTheirSeats()
     {
         using (Table t = new Table())
         {
@@ -142,7 +142,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P8_DeclaredCards()
+    public void DeclaredCards()
     {
         using (Table t = new Table())
         {
@@ -154,7 +154,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P9_RoundSettlementAndContinue()
+    public void RoundSettlementAndContinue()
     {
         using (Table t = new Table())
         {
@@ -175,7 +175,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P10_FinalSettlement()
+    public void FinalSettlement()
     {
         using (Table t = new Table("--seed 1 --hand 3 --rounds 1"))
         {
@@ -198,7 +198,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P11_Chat()
+    public void Chat()
     {
         using (Table t = new Table())
         {
@@ -218,7 +218,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P13_DissolveVote_RefusedThenAgreed()
+    public void DissolveVote_RefusedThenAgreed()
     {
         using (Table t = new Table())
         {
@@ -239,7 +239,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P14_LeaveAndDissolveBeforeTheDeal()
+    public void LeaveAndDissolveBeforeTheDeal()
     {
         using (Table t = new Table(deal: false))
         {
@@ -253,7 +253,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P15_OfflineAndOnlineBadges()
+    public void OfflineAndOnlineBadges()
     {
         using (Table t = new Table())
         {
@@ -265,7 +265,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void P16_ReconnectRebuildsTheTable()
+    public void ReconnectRebuildsTheTable()
     {
         using (Table t = new Table())
         {
@@ -283,7 +283,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void L3_ARestartedHostIsBackInItsSeat()
+    public void ARestartedHostIsBackInItsSeat()
     {
         using (Table t = new Table())
         {
@@ -327,7 +327,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void M4_MatchHistoryAfterAFinishedRoom()
+    public void MatchHistoryAfterAFinishedRoom()
     {
         using (Table t = FinishedRoom())
         {
@@ -345,7 +345,7 @@ public class TableJobs
     }
 
     [Fact]
-    public void M5_PersonalInfoAfterAFinishedRoom()
+    public void PersonalInfoAfterAFinishedRoom()
     {
         using (Table t = FinishedRoom())
         {

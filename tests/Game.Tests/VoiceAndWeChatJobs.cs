@@ -5,7 +5,7 @@ using Xunit;
 public class VoiceAndWeChatJobs
 {
     [Fact]
-    public void L2_WeChatLogin()
+    public void WeChatLogin()
     {
         using (Server server = new Server())
         using (Host host = new Host(server, null, "wxOpenid=wx-wendy wxNickname=Wendy wxSex=2 wxHeadimgurl=http://127.0.0.1:" + server.Port + "/head.png"))
@@ -17,7 +17,7 @@ public class VoiceAndWeChatJobs
     }
 
     [Fact]
-    public void P12_VoiceReachesTheOtherSeat()
+    public void VoiceReachesTheOtherSeat()
     {
         using (Table t = new Table(deal: false))
         {
@@ -35,7 +35,7 @@ public class VoiceAndWeChatJobs
     }
 
     [Fact]
-    public void P12_AFailedUploadShowsTheVoiceTip()
+    public void AFailedUploadShowsTheVoiceTip()
     {
         using (Server server = new Server())
         using (Host host = Host.LoggedIn(server, "voice" + System.Guid.NewGuid().ToString("N").Substring(0, 4), null, "voiceStore=/proc/no-store"))
@@ -51,7 +51,7 @@ public class VoiceAndWeChatJobs
     }
 
     [Fact]
-    public void P17_InviteFriendsSharesTheRoom()
+    public void InviteFriendsSharesTheRoom()
     {
         using (Server server = new Server())
         using (Host host = Host.LoggedIn(server, "invite" + System.Guid.NewGuid().ToString("N").Substring(0, 4)))
@@ -67,7 +67,7 @@ public class VoiceAndWeChatJobs
     }
 
     [Fact]
-    public void P10_ShareTheFinalSettlement()
+    public void ShareTheFinalSettlement()
     {
         using (Table t = new Table("--seed 1 --hand 3 --rounds 1"))
         {
@@ -86,7 +86,7 @@ public class VoiceAndWeChatJobs
     }
 
     [Fact]
-    public void P3_OwnSeatVibratesAt3Seconds()
+    public void OwnSeatVibratesAt3Seconds()
     {
         using (Table t = new Table())
         {
