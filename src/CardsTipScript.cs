@@ -381,11 +381,11 @@ public class CardsTipScript : MonoBehaviour
             var clickNumExc = false;
             foreach (HashtableEx it in playerHandsPokers) {
                 if (playerHandsPokers.Contains(it)) {
-                    if(((HashtableEx)it).GetInt("type") == 2)
+                    if(it.GetInt("type") == 2)
                     {
                         continue;
                     }
-                    if(((HashtableEx)it).GetInt("type") > threeType && ((HashtableEx)it).GetInt("num")==3)
+                    if(it.GetInt("type") > threeType && it.GetInt("num")==3)
                     {
                         if(cardBigTypeNumCurrect == threeNum)
                         {
@@ -393,12 +393,12 @@ public class CardsTipScript : MonoBehaviour
                         }
                         if(cardBigType == 0)
                         {
-                            cardBigType = ((HashtableEx)it).GetInt("type");
+                            cardBigType = it.GetInt("type");
                             cardBigTypeNumCurrect++;
                             ///类型没有重复
                             HashtableEx a1 = new HashtableEx();
-                            a1["type"] = ((HashtableEx)it).GetInt("type");
-                            a1["num"] = ((HashtableEx)it).GetInt("num");
+                            a1["type"] = it.GetInt("type");
+                            a1["num"] = it.GetInt("num");
                             selectCards.hashtableExArrayList.Add(a1);
                             selectCards.num = selectCards.num+1;
                             continue;
@@ -407,7 +407,7 @@ public class CardsTipScript : MonoBehaviour
                         {
                             // A gap in the run of triples takes that run's triples out (kickers stay),
                             // and the triple at the gap starts a new run.
-                            if(cardBigType + 1 != ((HashtableEx)it).GetInt("type"))
+                            if(cardBigType + 1 != it.GetInt("type"))
                             {//不连王牌替换
                                 for(int i = selectCards.hashtableExArrayList.Count - 1; i >= 0; i--)
                                 {
@@ -417,11 +417,11 @@ public class CardsTipScript : MonoBehaviour
                                         selectCards.num = selectCards.num - 1;
                                     }
                                 }
-                                cardBigType = ((HashtableEx)it).GetInt("type");
+                                cardBigType = it.GetInt("type");
                                 cardBigTypeNumCurrect = 1;
                                 HashtableEx a1 = new HashtableEx();
-                                a1["type"] = ((HashtableEx)it).GetInt("type");
-                                a1["num"] = ((HashtableEx)it).GetInt("num");
+                                a1["type"] = it.GetInt("type");
+                                a1["num"] = it.GetInt("num");
                                 selectCards.hashtableExArrayList.Add(a1);
                                 selectCards.num = selectCards.num + 1;
                                 continue;
@@ -429,10 +429,10 @@ public class CardsTipScript : MonoBehaviour
                             else
                             {
                                 cardBigTypeNumCurrect++;
-                                cardBigType = ((HashtableEx)it).GetInt("type");
+                                cardBigType = it.GetInt("type");
                                 HashtableEx a1 = new HashtableEx();
-                                a1["type"] = ((HashtableEx)it).GetInt("type");
-                                a1["num"] = ((HashtableEx)it).GetInt("num");
+                                a1["type"] = it.GetInt("type");
+                                a1["num"] = it.GetInt("num");
                                 selectCards.hashtableExArrayList.Add(a1);
                                 selectCards.num=selectCards.num + 1;
                                 if (cardBigTypeNum == threeNum && cardBigTypeNumCurrect == threeNum)
@@ -446,7 +446,7 @@ public class CardsTipScript : MonoBehaviour
                     }
 
                     //总之不能吧3带1中的一个当做从炸弹出来的把
-                    if (((HashtableEx)it).GetInt("num") == 4 || (((HashtableEx)it).GetInt("type") == 1 && ((HashtableEx)it).GetInt("num")==3))
+                    if (it.GetInt("num") == 4 || (it.GetInt("type") == 1 && it.GetInt("num")==3))
                     {
                         if(boomCannotPlay)
                         {
@@ -454,8 +454,8 @@ public class CardsTipScript : MonoBehaviour
                         }
                         //炸弹也加入进来
                         HashtableEx a1 = new HashtableEx();
-                        a1["type"] = ((HashtableEx)it).GetInt("type");
-                        a1["num"] = ((HashtableEx)it).GetInt("num");
+                        a1["type"] = it.GetInt("type");
+                        a1["num"] = it.GetInt("num");
                         selectCards.hashtableExArrayList.Add(a1);
                         selectCards.num = 1;
                         // Finding a bomb ends the search here, and the check after the loop then
@@ -464,7 +464,7 @@ public class CardsTipScript : MonoBehaviour
                         break;
                     }
                     //类型完全没有的找全牌（不能少一张）
-                    if(((HashtableEx)it).GetInt("num") >= oneTypeNum && ((HashtableEx)it).GetInt("type") != 2) { //单顺中不能有2
+                    if(it.GetInt("num") >= oneTypeNum && it.GetInt("type") != 2) { //单顺中不能有2
 
 
                     
@@ -474,7 +474,7 @@ public class CardsTipScript : MonoBehaviour
                         }
 
                         HashtableEx a1 = new HashtableEx();
-                        a1["type"] = ((HashtableEx)it).GetInt("type");
+                        a1["type"] = it.GetInt("type");
                         a1["num"] = oneTypeNum;
                         selectCards.hashtableExArrayList.Add(a1);
                         selectCards.num=selectCards.num + 1;

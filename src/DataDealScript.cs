@@ -33,19 +33,17 @@ public class DataDealScript
 
         string cardType = _card.cardPoint;
 
-        ArrayList muList = new ArrayList();
-        // This aliases the caller's list, so the input is mutated in place as well as returned.
-        muList = list;
+        // The caller's list is mutated in place as well as returned.
 
 
         bool isHave = false;
         HashtableEx chazhao = new HashtableEx();
-        for (int i = 0; i < muList.Count; i++)
+        for (int i = 0; i < list.Count; i++)
         {
             // The rank is matched as a string, so "5" and "05" would make separate entries.
-            if (((HashtableEx)muList[i])["type"].ToString() == cardType)
+            if (((HashtableEx)list[i])["type"].ToString() == cardType)
             {
-                chazhao = (HashtableEx)muList[i];
+                chazhao = (HashtableEx)list[i];
                 isHave = true;
                 break;
             }
@@ -86,10 +84,10 @@ public class DataDealScript
             }
             has.Add("num", 1);
 
-            muList.Add(has);
+            list.Add(has);
         }
 
-        return muList;
+        return list;
 
 
 

@@ -49,7 +49,7 @@ public class GameObjectManagerScript
         }
 
         GameObject panel =
-            (GameObject)GameObject.Instantiate(
+            GameObject.Instantiate(
             Resources.Load("Prefab/" + panelName) as GameObject);
 
 
@@ -83,7 +83,7 @@ public class GameObjectManagerScript
     public void loadDialog(string titlestr, string msgstr, DialogPanelScript.ButtonOnClick yesCallBack, DialogPanelScript.ButtonOnClick noCallBack)
     {
         GameObject httpdialog =
-            (GameObject)GameObject.Instantiate(
+            GameObject.Instantiate(
                                                Resources.Load("Prefab/ImageBaseDialog") as GameObject);
 
         httpdialog.transform.parent = GlobalDataScript.getInstance().canvsTransfrom;

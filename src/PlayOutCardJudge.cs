@@ -434,13 +434,11 @@ public class PlayOutCardJudge
             return false;
         }
 
-        ArrayList tempCards = playCards;
         bool isSingleCardType = true;
         int tempType = 0;
         int tempIndex = 0;
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            HashtableEx tempCard = item;
             // Every entry must hold exactly one card.
             if (item.GetInt("num") == 2 || item.GetInt("num") > 1)
             {
@@ -495,15 +493,13 @@ public class PlayOutCardJudge
             return false;
         }
 
-        ArrayList tempCards = playCards;
         bool isDoubleCardType = true;
         int tempType = 0;
         int tempIndex = 0;
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            if (!tempCards.Contains(item))
+            if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             // Rank 2 can never appear in a pair straight.
             if (item.GetInt("type") == 2 || item.GetInt("num") > 2)
             {
@@ -561,9 +557,8 @@ public class PlayOutCardJudge
         {
             if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
-            int tempCardColor = tempCard.GetInt("type");
-            int tempCardNum = tempCard.GetInt("num");
+            int tempCardColor = item.GetInt("type");
+            int tempCardNum = item.GetInt("num");
 
             // Rank 2, or three cards of rank 1 (a bomb), voids the pattern.
             if (tempCardColor == 2 || (tempCardColor == 1 && tempCardNum == 3))//去除所带牌中含2的情况
@@ -645,15 +640,13 @@ public class PlayOutCardJudge
         }
 
         bool isFourBandOneType = false;
-        ArrayList tempCards = playCards;
         int tempType = 0; //记录牌的类型
         int tempNum = 0;  //记录牌的张数
         int tempFirst = 0;//记录第一次牌的数量
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            if (!tempCards.Contains(item))
+            if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
 
             if (item.GetInt("type") == 2 && item.GetInt("num") < 4 || item.GetInt("num") > 4 || item.GetInt("num") == 3)//去除所带牌中含2的情况
             {
@@ -715,15 +708,13 @@ public class PlayOutCardJudge
         }
 
         bool isThreeBandOneType = false;
-        ArrayList tempCards = playCards;
 
         bool isFirstOne = false;
         bool isFirstThree = false;
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            if (!tempCards.Contains(item))
+            if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             int cardType = item.GetInt("type");
             int cardNum = item.GetInt("num");
 
@@ -779,13 +770,11 @@ public class PlayOutCardJudge
         }
 
         bool isBombType = false;
-        ArrayList tempCards = playCards;
         bool isHaveBomb = false;
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            if (!tempCards.Contains(item))
+            if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 2 || item.GetInt("num") > 4)
             {
                 isBombType = false;
@@ -833,13 +822,11 @@ public class PlayOutCardJudge
 
         bool isDoubleSubType = false;
 
-        ArrayList tempCards = playCards;
         bool isFirstDouble = false;
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            if (!tempCards.Contains(item))
+            if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (isFirstDouble)
             {
                 isDoubleSubType = false;
@@ -876,15 +863,13 @@ public class PlayOutCardJudge
         }
 
         bool isSingleCardType = false;
-        ArrayList tempCards = playCards;
 
         bool isFirstSingle = false;
 
-        foreach (HashtableEx item in tempCards)
+        foreach (HashtableEx item in playCards)
         {
-            if (!tempCards.Contains(item))
+            if (!playCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (isFirstSingle)
             {
                 isSingleCardType = false;
@@ -1012,7 +997,6 @@ public class PlayOutCardJudge
         {
             if (!newCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 4)
             {
                 newCardSet.Add(item);
@@ -1024,7 +1008,6 @@ public class PlayOutCardJudge
         {
             if (!oldCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 4)
             {
                 oldCardSet.Add(item);
@@ -1062,7 +1045,6 @@ public class PlayOutCardJudge
         {
             if (!newCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 3)
             {
                 newCardSet.Add(item);
@@ -1074,7 +1056,6 @@ public class PlayOutCardJudge
         {
             if (!oldCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 3)
             {
                 oldCardSet.Add(item);
@@ -1112,7 +1093,6 @@ public class PlayOutCardJudge
         {
             if (!newCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 4 || (item.GetInt("type") == 1 && item.GetInt("num") == 3))
             {
                 newBombCardSet.Add(item);
@@ -1124,7 +1104,6 @@ public class PlayOutCardJudge
         {
             if (!oldCards.Contains(item))
                 continue;
-            HashtableEx tempCard = item;
             if (item.GetInt("num") == 4 || (item.GetInt("type") == 1 && item.GetInt("num") == 3))
             {
                 oldBombCardSet.Add(item);

@@ -63,10 +63,9 @@ public class SoundCtrl
 	public void SoundType(int sex,int soundType,ArrayList  ex=null)
 	{
 		string s=string.Empty;
-		int t=sex;
 		int r=0;
 		int len=0;
-		if(t==1)
+		if(sex==1)
 		{
 			s="Sound/mySoundMan/";
 		}
@@ -148,9 +147,8 @@ public class SoundCtrl
 
 	public void playMessageBoxSound(int sex, int soundIndex)
 	{
-		int t = sex;
 		string s = string.Empty;
-		if(t == 1)
+		if(sex == 1)
 		{
 			s = "Sound/mySoundMan/man"+soundIndex;
 		}
@@ -181,7 +179,7 @@ public class SoundCtrl
 		s = s.Replace(" ", string.Empty);
 		byte[] buffer = new byte[s.Length / 2];
 		for (int i = 0; i < s.Length; i += 2)
-			buffer[i / 2] = (byte)System.Convert.ToByte(s.Substring(i, 2), 16);
+			buffer[i / 2] = System.Convert.ToByte(s.Substring(i, 2), 16);
 		return buffer;
 	}
 

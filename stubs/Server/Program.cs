@@ -245,7 +245,7 @@ static class Lobby
                 conn.Send("joinRoom", new JsonObject { ["laomaziServer"] = "http://127.0.0.1:" + Program.Port + "/room?uid=" + a.Uid, ["roomId"] = roomId });
                 break;
             case "user/getRecord":
-                conn.Send("sendRecordMsg", new JsonObject { ["reports"] = new JsonArray(a.Reports.Select(r => (JsonNode)r.DeepClone()).ToArray()) });
+                conn.Send("sendRecordMsg", new JsonObject { ["reports"] = new JsonArray(a.Reports.Select(r => r.DeepClone()).ToArray()) });
                 break;
             case "user/getPlayerInfo":
                 conn.Send("sendPlayerInfoMsg", new JsonObject

@@ -81,9 +81,7 @@ namespace Assets.Script.GameScenes.Players
 
         public void SortCards()
         {
-            // The count is not used; the loop below moves each child to index 0, which reverses
-            // the order of the hand.
-            int cardCount = shoupaiBox.childCount;
+            // The loop moves each child to index 0, which reverses the order of the hand.
             foreach (Transform t in shoupaiBox.transform)
             {
                 t.transform.SetSiblingIndex(0);
@@ -432,9 +430,7 @@ namespace Assets.Script.GameScenes.Players
                 }
             }
 
-            HashtableEx hashtables = new HashtableEx((Hashtable)null);
-            ArrayList cardOutHashtableList = new ArrayList();
-            cardOutHashtableList = DataDealScript.CardsDataToTable(GlobalDataScript.playerOutCardsList);
+            ArrayList cardOutHashtableList = DataDealScript.CardsDataToTable(GlobalDataScript.playerOutCardsList);
             //炸弹不可拆分
             if (cardOutHashtableList.Count == 1 &&
                 ((HashtableEx) cardOutHashtableList[0]).GetInt("num") == 3 &&
@@ -671,9 +667,7 @@ namespace Assets.Script.GameScenes.Players
                 }
             }
 
-            HashtableEx hashtables = new HashtableEx((Hashtable)null);
-            ArrayList cardOutHashtableList = new ArrayList();
-            cardOutHashtableList = DataDealScript.CardsDataToTable(GlobalDataScript.playerOutCardsList);
+            ArrayList cardOutHashtableList = DataDealScript.CardsDataToTable(GlobalDataScript.playerOutCardsList);
 
             Hashtable hash2 = new Hashtable();
             hash2["roomId"] = GlobalDataScript.loginResponseData.roomId2;

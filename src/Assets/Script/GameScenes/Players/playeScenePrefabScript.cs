@@ -286,8 +286,7 @@ namespace Assets.Script.GameScenes.Players
                 // -1 -为语音 -2 - 为文字
                 if (msgId == -1)
                 {
-                    string message = msg;
-                    string[] msgArray = message.Split('|');
+                    string[] msgArray = msg.Split('|');
                     int second = int.Parse(msgArray[1]);
                     YunVaManager.inst.DownLoadfilePath(msgArray[0]);
                     players[playerIndex].SetState("sound", true, second);
@@ -1024,8 +1023,7 @@ namespace Assets.Script.GameScenes.Players
                 item.SetState("prepare", false);
             }
             waitPlayerPanel.gameObject.SetActive(false);
-            List<GlobalDataScript.ServerCardsDataStruct> li = new List<GlobalDataScript.ServerCardsDataStruct>();
-            li = DataDealScript.CardsDataDeal(list);
+            List<GlobalDataScript.ServerCardsDataStruct> li = DataDealScript.CardsDataDeal(list);
             myPlayer.SetCards(li);
 
 
