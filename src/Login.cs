@@ -66,7 +66,7 @@ public class Login : MonoBehaviour
 		}
 		Assets.Script.Net.HttpClient.GetDataURL(
 			string.Format("http://{0}/?act=login&openid={1}", ip, GlobalDataScript.getInstance()
-				.weChatOpenID), LoginCallBack1122);
+				.weChatOpenID), LoginCallBack1);
 	}
 	
 	public void TestLogin()
@@ -76,7 +76,7 @@ public class Login : MonoBehaviour
 		GlobalDataScript.getInstance().weChatHeadURL = "http://pic.58pic.com/58pic/16/66/03/11J58PICbk4_1024.jpg";
 		GlobalDataScript.getInstance().weChatName = openid;
 		Assets.Script.Net.HttpClient.GetDataURL(
-			string.Format("http://{0}/?act=login&openid={1}", ip, openid), LoginCallBack1122);
+			string.Format("http://{0}/?act=login&openid={1}", ip, openid), LoginCallBack1);
 	}
 
 	private static string WEIXIN_APP_ID = "YOUR_WEIXIN_APP_ID";
@@ -90,7 +90,7 @@ public class Login : MonoBehaviour
 		WxManager.inst.LoginCallBack = LoginServer;
 		WxManager.inst.LoginWx("com.fennonix.lmz.TestActivity", WEIXIN_APP_ID, WEIXIN_APP_SECRET);
 	}
-	public void LoginCallBack1122(WWW response)
+	public void LoginCallBack1(WWW response)
 	{
 		LoginResponse data = new LoginResponse(response.text);
 		
